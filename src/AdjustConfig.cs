@@ -1,0 +1,9 @@
+public class AdjustConfig
+{
+	public string AppToken;
+
+	public AdjustConfig(string appToken)
+	{
+		AppToken = appToken;
+	}
+}

@@ -1,0 +1,9 @@
+public class AmazonAdsConfig
+{
+	public string Key;
+
+	public AmazonAdsConfig(string key)
+	{
+		Key = key;
+	}
+}

@@ -1,0 +1,9 @@
+public class GooglePaymentConfig
+{
+	public string PublicKey;
+
+	public GooglePaymentConfig(string publicKey)
+	{
+		PublicKey = publicKey;
+	}
+}

@@ -1,0 +1,4 @@
+public class UserLevel
+{
+	public int LevelNum = 1;
+}

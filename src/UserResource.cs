@@ -1,0 +1,7 @@
+/// <summary>
+/// A tally the user holds, such as AppLovinCredits or RatingSessionDays.
+/// </summary>
+public class UserResource
+{
+	public double Count;
+}
