@@ -111,6 +111,7 @@ public class AdManager
         
         TapjoyPlugin.viewClosed += TapjoyPlugin_viewClosed;
         TapjoyPlugin.viewOpened += TapjoyPlugin_viewOpened;
+        TapjoyPlugin.videoAdCompleted += TapjoyPlugin_videoAdCompleted;
 
         PlayhavenListener = new GameObject("PlayhavenStatusListener")
             .AddComponent<PlayhavenStatusListener>();
@@ -443,6 +444,7 @@ public class AdManager
     
     public void RequestWatchToEarn()
     {
+        AppLovin.DefaultPlugin.loadIncentInterstitial();
     }
 
     #endregion

@@ -51,5 +51,6 @@ public class AdMediationStateMachine : StateMachine
 
     public void AdLog(string message)
     {
+        Debug.Log(message);
     }
 }
