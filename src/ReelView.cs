@@ -364,7 +364,7 @@ public class ReelView : MonoBehaviour
 				// symbols have one, the last row wins.
 				if(i >= -trailFiller && i < VisibleSymbols - trailFiller)
 				{
-					string hit = Symbols[PosAt(position + i)].Symbol.HitSound;
+					string hit = Symbols[PosAt(position + i + trailFiller)].Symbol.HitSound;
 					if(!string.IsNullOrEmpty(hit)){
 						sound = Resources.Load("Audio/" + hit) as AudioClip;
 					}
@@ -578,6 +578,8 @@ public class ReelView : MonoBehaviour
 			if(current != null && current.Symbol == buff.StuckSymbol){
 				continue;
 			}
+			if(current != null)
+				removal.Add(current);
 			SymbolView overlappingView = GetSymbolAtRelative(buff.Y);
 			SymbolView view = SymbolViewPool.Instance.GetSymbolView(SymbolPrefab.GetComponent<SymbolView>());
 			view.ArtSet = ArtSet;
