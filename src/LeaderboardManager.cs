@@ -34,6 +34,12 @@ public class LeaderboardManager
 	{
         if (CheckLeaderboardExists())
         {
+            Social.localUser.Authenticate(success => {
+                if (success)
+                    PlayerAuthenticated();
+                else
+                    ReportError("Local user not authenticated");
+            });
         }
 	}
 
@@ -45,18 +51,24 @@ public class LeaderboardManager
 
 	public void ReportError(string error)
 	{
-
+		Debug.Log(error);
 	}
 
 	public void ReportSuccess(string success)
 	{
-
+		Debug.Log(success);
 	}
 
 	public void ReportScore(int score, string leaderboardID)
 	{
         if (CheckLeaderboardExists())
         {
+            Social.ReportScore(score, leaderboardID, success => {
+                if (success)
+                    ReportSuccess("Reported score " + score + " to " + leaderboardID);
+                else
+                    ReportError("Failed to report score " + score + " to " + leaderboardID);
+            });
         }
 	}
 
@@ -64,6 +76,7 @@ public class LeaderboardManager
 	{
         if (CheckLeaderboardExists())
         {
+            Social.ShowLeaderboardUI();
         }
 	}
 }

@@ -11,6 +11,7 @@ public class ScrollPrompt : MonoBehaviour {
 	
 	void Start () {
 		startPos = transform.localPosition;
+		Area.OnPageLanded += Area_OnPageLanded;
 		if (pageNumber == 0) {
 			Activate();
 		} else {
