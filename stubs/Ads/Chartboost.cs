@@ -29,17 +29,12 @@ namespace ChartboostSDK
 		/// <summary>The locations with an interstitial cached and not shown yet.</summary>
 		public static readonly HashSet<CBLocation> CachedInterstitials = new HashSet<CBLocation>();
 
-		public static event Action<CBLocation> didCacheInterstitial;
 		public static event Action<CBLocation> didDisplayInterstitial;
 		public static event Action<CBLocation> didFailToLoadInterstitial;
 
 		public static void cacheInterstitial(CBLocation location)
 		{
-			PlayerLoop.Post(() =>
-			{
-				CachedInterstitials.Add(location);
-				didCacheInterstitial?.Invoke(location);
-			});
+			PlayerLoop.Post(() => CachedInterstitials.Add(location));
 		}
 
 		public static void showInterstitial(CBLocation location)

@@ -18,15 +18,12 @@ public class UpsightPurchase
 public static class Upsight
 {
 	public static bool Initialised;
-	public static int AppOpens;
 	/// <summary>The placement of the content on screen, null when none.</summary>
 	public static string ShowingContent;
 
+	/// <summary>The last purchase tracked, for the host to read.</summary>
 	public static string LastTrackedProduct;
-	public static int LastTrackedQuantity;
-	public static UpsightAndroidPurchaseResolution LastTrackedResolution;
 	public static double LastTrackedPrice;
-	public static string LastTrackedOrderId;
 	public static string LastTrackedStore;
 
 	public static void init(string token, string secret, string pushProjectNumber)
@@ -36,17 +33,12 @@ public static class Upsight
 
 	public static void requestAppOpen()
 	{
-		if (Initialised)
-			AppOpens++;
 	}
 
 	public static void trackInAppPurchase(string productIdentifier, int quantity, UpsightAndroidPurchaseResolution resolution, double price, string orderId, string store)
 	{
 		LastTrackedProduct = productIdentifier;
-		LastTrackedQuantity = quantity;
-		LastTrackedResolution = resolution;
 		LastTrackedPrice = price;
-		LastTrackedOrderId = orderId;
 		LastTrackedStore = store;
 	}
 
@@ -66,8 +58,6 @@ public static class Upsight
 	{
 		if (Initialised)
 			PlayerLoop.Post(() => UpsightManager.PreloadSucceeded(placement));
-		else
-			PlayerLoop.Post(() => UpsightManager.PreloadFailed(placement, "not initialised"));
 	}
 
 	/// <summary>Host: the user taps a purchase in the content on screen, which closes it. Nothing when none shows.</summary>
@@ -93,12 +83,10 @@ public static class UpsightManager
 	public static event Action<string> contentWillDisplayEvent;
 	public static event Action<string, string> contentRequestFailedEvent;
 	public static event Action<string> contentPreloadSucceededEvent;
-	public static event Action<string, string> contentPreloadFailedEvent;
 	public static event Action<UpsightPurchase> makePurchaseEvent;
 
 	internal static void WillDisplay(string placement) { contentWillDisplayEvent?.Invoke(placement); }
 	internal static void RequestFailed(string placement, string error) { contentRequestFailedEvent?.Invoke(placement, error); }
 	internal static void PreloadSucceeded(string placement) { contentPreloadSucceededEvent?.Invoke(placement); }
-	internal static void PreloadFailed(string placement, string error) { contentPreloadFailedEvent?.Invoke(placement, error); }
 	internal static void MakePurchase(UpsightPurchase purchase) { makePurchaseEvent?.Invoke(purchase); }
 }
