@@ -20,10 +20,8 @@ public class AppLovin
 	public static readonly AppLovin DefaultPlugin = new AppLovin();
 
 	public static event Action interstitialDisplayed;
-	public static event Action interstitialHidden;
 	public static event Action interstitialFailed;
 	public static event Action incentLoaded;
-	public static event Action incentLoadFailed;
 	public static event Action<double> incentRewardApproved;
 	public static event Action incentHidden;
 
@@ -37,7 +35,7 @@ public class AppLovin
 		Initialised = !string.IsNullOrEmpty(SdkKey);
 	}
 
-	/// <summary>Shown (displayed, then hidden when the user closes it) once initialised, else a failure.</summary>
+	/// <summary>Displayed once initialised, else a failure.</summary>
 	public static void ShowInterstitial()
 	{
 		if (!Initialised)
@@ -47,7 +45,6 @@ public class AppLovin
 		}
 		Debug.Log("AppLovin: interstitial shown");
 		PlayerLoop.Post(() => interstitialDisplayed?.Invoke());
-		PlayerLoop.Post(() => interstitialHidden?.Invoke());
 	}
 
 	/// <summary>The load succeeds only when initialised and the network has a video.</summary>
@@ -61,8 +58,6 @@ public class AppLovin
 				VideoLoaded = true;
 				incentLoaded?.Invoke();
 			}
-			else
-				incentLoadFailed?.Invoke();
 		});
 	}
 

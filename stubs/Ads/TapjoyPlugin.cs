@@ -21,7 +21,6 @@ public static class TapjoyPlugin
 	public static event Action<int> getTapPointsSucceeded;
 	public static event Action getTapPointsFailed;
 	public static event Action<int> spendTapPointsSucceeded;
-	public static event Action spendTapPointsFailed;
 	public static event Action<TapjoyViewType> viewOpened;
 	public static event Action<TapjoyViewType> viewClosed;
 	public static event Action videoAdCompleted;
@@ -50,8 +49,6 @@ public static class TapjoyPlugin
 			int left = Points;
 			PlayerLoop.Post(() => spendTapPointsSucceeded?.Invoke(left));
 		}
-		else
-			PlayerLoop.Post(() => spendTapPointsFailed?.Invoke());
 	}
 
 	public static void ShowOffers()
