@@ -88,22 +88,34 @@ public class WheelTests : SceneTest
 		Assert.Equal(1, spins);
 	}
 
-	[Fact]
-	public void AMouseDragRollsTheWheelAndTheReleaseSpinsIt()
+	static void Press(bool byTouch, TouchPhase phase, float y)
+	{
+		if (byTouch)
+			Input.touches = new[] { new Touch { phase = phase, position = new Vector2(512, y) } };
+		else
+		{
+			Input.mousePosition = new Vector3(512, y, 0);
+			Input.SetMouseButton(0, phase != TouchPhase.Ended);
+		}
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void ADragByMouseOrTouchRollsTheWheelAndTheReleaseSpinsIt(bool byTouch)
 	{
 		wheel.SetDestination(5, new List<int> { 5 });
 		wheel.DragModeEnabled = true;
-		Input.mousePosition = new Vector3(512, 384, 0);
-		Input.SetMouseButton(0, true);
+		Press(byTouch, TouchPhase.Began, 384);
 		PlayerLoop.Step();
 		for (int i = 1; i <= 4; i++)
 		{
-			Input.mousePosition = new Vector3(512, 384 + 50 * i, 0);
+			Press(byTouch, TouchPhase.Moved, 384 + 50 * i);
 			PlayerLoop.Step();
 		}
 		Assert.Equal(4 * 50 / 600f * 180, wheel.CurRotation, 2);
 
-		Input.SetMouseButton(0, false);
+		Press(byTouch, TouchPhase.Ended, 584);
 		PlayerLoop.Step();
 		Assert.False(wheel.DragModeEnabled);
 		PlayerLoop.Run(5.1f);

@@ -73,12 +73,22 @@ namespace UnityEngine
 		public Vector2 position;
 	}
 
+	/// <summary>
+	/// The host sets touches and the mouse. As the engine does by default, the first touch that has not
+	/// Ended or been Canceled holds mouse button 0 at its position.
+	/// </summary>
 	public static class Input
 	{
 		public static Touch[] touches = new Touch[0];
-		public static Vector3 mousePosition;
+		static Vector3 mouse;
 		static readonly bool[] held = new bool[3];
 		static readonly bool[] heldLastFrame = new bool[3];
+
+		public static Vector3 mousePosition
+		{
+			get { return TouchHeld() ? (Vector3)touches[0].position : mouse; }
+			set { mouse = value; }
+		}
 
 		/// <summary>The host presses or releases a mouse button; Down and Up hold for the next frame.</summary>
 		public static void SetMouseButton(int button, bool down)
@@ -86,24 +96,30 @@ namespace UnityEngine
 			held[button] = down;
 		}
 
+		static bool TouchHeld()
+		{
+			return touches.Length > 0 && touches[0].phase != TouchPhase.Ended && touches[0].phase != TouchPhase.Canceled;
+		}
+
 		public static bool GetMouseButton(int button)
 		{
-			return held[button];
+			return held[button] || (button == 0 && TouchHeld());
 		}
 
 		public static bool GetMouseButtonDown(int button)
 		{
-			return held[button] && !heldLastFrame[button];
+			return GetMouseButton(button) && !heldLastFrame[button];
 		}
 
 		public static bool GetMouseButtonUp(int button)
 		{
-			return !held[button] && heldLastFrame[button];
+			return !GetMouseButton(button) && heldLastFrame[button];
 		}
 
 		internal static void EndFrame()
 		{
-			held.CopyTo(heldLastFrame, 0);
+			for (int button = 0; button < held.Length; button++)
+				heldLastFrame[button] = GetMouseButton(button);
 		}
 	}
 
