@@ -139,13 +139,14 @@ public class AdManager
     #region AppLovinListener event responders
 
     /// <summary>
-    /// Only acts after a reward was approved. It then preloads the next incentive ad and resumes
-    /// audio that ShowWatchToEarn paused.
+    /// Only acts after ShowWatchToEarn showed a video, rewarded or closed early. It then preloads
+    /// the next incentive ad and resumes audio that ShowWatchToEarn paused.
     /// </summary>
     void HandleOnInterHidden()
     {
         if (waitingForVideoClose)
         {
+            waitingForVideoClose = false;
             AppLovin.DefaultPlugin.loadIncentInterstitial();
             AudioListener.pause = false;
         }
@@ -292,7 +293,7 @@ public class AdManager
 				UpsightPreloadSuccessfulPlacements.Add(obj);
 			}
 
-		if (UpsightPreloadCallbacks[obj] != null)
+		if (UpsightPreloadCallbacks.ContainsKey(obj) && UpsightPreloadCallbacks[obj] != null)
 			{
 				// A waiting callback runs once and is then cleared, so a later preload of the same
 				// placement does not repeat it.
@@ -436,6 +437,7 @@ public class AdManager
             UserManager.Instance.Save(true);
             AppLovin.DefaultPlugin.showIncentInterstitial();
             AudioListener.pause = true;
+            waitingForVideoClose = true;
             // Cleared at once so a repeated tap cannot show the same ad twice.
             HasFullScreenAdReady = false;
             instance.LogEvent("watchToEarnClickStart", source);

@@ -51,6 +51,20 @@ public class AdRewardTests : SceneTest
 		Assert.Equal(500, User.Stats.Inflows["w2e"]);
 	}
 
+	[Fact]
+	public void AVideoClosedBeforeItsRewardResumesAudioAndLoadsTheNext()
+	{
+		AppLovin.VideoReward = 0; // closed early: the server approves nothing
+		double credits = User.Credits;
+		Ads.RequestWatchToEarn();
+		PlayerLoop.Run(0.5f);
+		Ads.ShowWatchToEarn("lobby");
+		PlayerLoop.Run(0.5f);
+		Assert.False(AudioListener.pause);
+		Assert.True(Ads.HasFullScreenAdReady);
+		Assert.Equal(credits, User.Credits);
+	}
+
 	[Theory]
 	[InlineData(false, 1)] // no video to load
 	[InlineData(true, 2)]  // shown to group 1 only
@@ -141,6 +155,9 @@ public class AdRewardTests : SceneTest
 		Assert.Equal((1, 1), (first, second));
 
 		Assert.False(Ads.IsPreloaded("more_games")); // looks for "more_games1" in Ads group 1
+		Upsight.preloadContentRequest("more_games1", null); // the network preloads it: no callback waits
+		PlayerLoop.Run(0.5f);
+		Assert.True(Ads.IsPreloaded("more_games"));
 		User.Experiments.Remove("Ads");
 		Assert.True(Ads.IsPreloaded("more_games"));
 
