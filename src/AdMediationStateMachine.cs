@@ -27,10 +27,10 @@ public class AdMediationStateMachine : StateMachine
             
             // Placements are matched by exact name. An unknown name leaves the machine idle and
             // returns false.
-            AdPlacement pal = UserManager.Instance.User.LastBundleConfig.AdPlacements.Find(p => p.Name == placement);
-            if (pal != null)
+            AdPlacement adPlacement = UserManager.Instance.User.LastBundleConfig.AdPlacements.Find(p => p.Name == placement);
+            if (adPlacement != null)
             {
-                TransitionTo(new SaleCheckAdState(pal, null));
+                TransitionTo(new SaleCheckAdState(adPlacement, null));
                 return true;
             }
             else AdLog("Configured placement not found");

@@ -141,16 +141,16 @@ public class ReelView : MonoBehaviour
 				view.CurrentReelIndex = index;
 				view.SetParts(Symbols[index].SubPiecePosition, Symbols[index].TotalPieces);
 				view.Symbol = HideSymbolIfNecessary(Symbols[index].Symbol);
-				SwappedIndex i = Swaps.Find(s => s.Target == index);
-				StickySwappedIndex j = StickySwaps.Find(s => s.Source == index);
+				SwappedIndex swap = Swaps.Find(s => s.Target == index);
+				StickySwappedIndex stickySwap = StickySwaps.Find(s => s.Source == index);
 				InitSymbol(view);
 				// A sticky swap takes priority over an ordinary swap, so melted or sync-hidden
 				// results survive views being recycled while the reel scrolls.
-				if(j != null){
-					view.SwappedSymbol = j.SwappedSymbol;
-				}else if(i != null){
-					view.SetSwappedParts(Symbols[i.Source].SubPiecePosition, Symbols[i.Source].TotalPieces);
-					view.SwappedSymbol = HideSymbolIfNecessary(Symbols[i.Source].Symbol);
+				if(stickySwap != null){
+					view.SwappedSymbol = stickySwap.SwappedSymbol;
+				}else if(swap != null){
+					view.SetSwappedParts(Symbols[swap.Source].SubPiecePosition, Symbols[swap.Source].TotalPieces);
+					view.SwappedSymbol = HideSymbolIfNecessary(Symbols[swap.Source].Symbol);
 				}
 				symbolViews.Add(view);
 				if(DebugOutput)
@@ -694,9 +694,9 @@ public class ReelView : MonoBehaviour
 			SymbolView overlappingView = GetSymbolAtRelative(other.Y);
 			Vector3 pos = overlappingView.transform.localPosition;
 			pos.z -= 0.2f;
-			GameObject SyncHiddenPrefab2 = Instantiate(SyncHiddenPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-			SyncHiddenPrefab2.transform.parent = this.transform;
-			SyncHiddenPrefab2.transform.localPosition = pos;
+			GameObject syncHidden = Instantiate(SyncHiddenPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+			syncHidden.transform.parent = this.transform;
+			syncHidden.transform.localPosition = pos;
 			overlappingView.Symbol = buff.StuckSymbol;
 			overlappingView.SwappedSymbol = buff.StuckSymbol;
 			StickySwappedIndex index = new StickySwappedIndex();
