@@ -112,10 +112,9 @@ public class AdState : State
     /// </summary>
     public void UpdateThrottles(int index)
     {
-        string group = string.Empty;
         // An empty group finds no throttle of that name and falls back to "default", as the group
         // check does.
-        group = Placement.Group;
+        string group = Placement.Group;
 
         AdThrottle groupThrottle = UserManager.Instance.User.LastBundleConfig.AdThrottles.Find(t => t.Name == group);
         if (groupThrottle == null)

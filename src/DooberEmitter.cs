@@ -71,7 +71,7 @@ public class DooberEmitter : MonoBehaviour
 	{
 		// The spawn point is offset from the position by up to EmitterSize on each axis, then
 		// shifted by -10 on z.
-		GameObject obj = (GameObject)Object.Instantiate(Doober, base.transform.position + new Vector3(Random.value * EmitterSize.x, Random.value * EmitterSize.y, Random.value * EmitterSize.z - 10.0f), Doober.transform.rotation);
+		GameObject obj = (GameObject)Object.Instantiate(Doober, transform.position + new Vector3(Random.value * EmitterSize.x, Random.value * EmitterSize.y, Random.value * EmitterSize.z - 10.0f), Doober.transform.rotation);
 		Doober component = obj.GetComponent<Doober>();
 		
 		if(Falling)

@@ -224,8 +224,8 @@ public class ReelView : MonoBehaviour
 	}
 	
 	public void ClearSwappedSymbols(){
-		foreach(ISymbolView view in symbolViews){
-			(view as SymbolView).MarkSwappedSymbolForClear();
+		foreach(SymbolView view in symbolViews){
+			view.MarkSwappedSymbolForClear();
 		}
 		Swaps.Clear();
 	}
@@ -298,11 +298,8 @@ public class ReelView : MonoBehaviour
 			}
 			CurrentTween = null;
 			// The stop lands one screen below the rounded position, so the target symbols come in
-			// from above. loopAmount and seedPos do not affect the result.
-			float loopAmount = SpinSpeed/15;
-			
+			// from above.
 			float reelPos = (float)Math.Round(reelPosition) - VisibleSymbols;
-			float seedPos = reelPos + loopAmount;
 			
 			AudioClip sound = StopSound;
 			ClearSwappedSymbols();
@@ -431,8 +428,7 @@ public class ReelView : MonoBehaviour
 	public int PosAt(int i){
 		// Adding ten laps keeps the dividend non-negative for inputs down to -10 × Count. More
 		// negative inputs still give a negative index.
-		int ret = (Symbols.Count * 10 + i) % Symbols.Count;
-		return ret;
+		return (Symbols.Count * 10 + i) % Symbols.Count;
 	}
 
 	/// <summary>
@@ -590,8 +586,7 @@ public class ReelView : MonoBehaviour
 			InitSymbol(view);
 			
 			stickySymbolViews.Add(view);
-			float yOrig = buff.Y;
-			float yPos = - Size.y / VisibleSymbols * yOrig;
+			float yPos = - Size.y / VisibleSymbols * buff.Y;
 			view.transform.localPosition = new Vector3(0, yPos, -0.22f);
 			view.CalculateClipping();
 			// The scrolling symbol under the sticky one is hidden during the drop and shown again
@@ -604,7 +599,7 @@ public class ReelView : MonoBehaviour
 			}));
 			HOTween.To(view.transform, 0.5f, new TweenParms().Prop("localPosition", new Vector3(0, 0, -300), true).Delay(delay).Ease(EaseType.EaseOutQuad).OnComplete(()=>{
 				HOTween.To(view.transform, 0.2f, new TweenParms().Prop("localPosition", new Vector3(0, yPos, -0.22f), false).Delay(0.25f - delay).Ease(EaseType.EaseInExpo).OnComplete(()=>{
-					GameObject effect = (GameObject)Instantiate(StickyEffect, view.transform.position + new Vector3(view.Size.x / 2, -view.Size.y / 2, 0.2f), Quaternion.identity);
+					Instantiate(StickyEffect, view.transform.position + new Vector3(view.Size.x / 2, -view.Size.y / 2, 0.2f), Quaternion.identity);
 					
 					SlotsAudioManager.Instance.Play(Resources.Load("Audio/AdventureSlots_BonusSymbolHit") as AudioClip, 1.0f);
 					overlappingView.SymbolImage.SetActive(true);
@@ -668,8 +663,7 @@ public class ReelView : MonoBehaviour
 					InitSymbol(view);
 					
 					stickySymbolViews.Add(view);
-					float yOrig = buff.Y;
-					float yPos = - Size.y / VisibleSymbols * yOrig;
+					float yPos = - Size.y / VisibleSymbols * buff.Y;
 					view.transform.localPosition = new Vector3(0, yPos, -0.22f);
 					view.CalculateClipping();
 					overlappingView.SymbolImage.SetActive(false);
@@ -734,7 +728,7 @@ public class ReelView : MonoBehaviour
 	public void Shift(int i, bool audio){
 		// The shift is measured from a whole position. Each step moves one symbol over 0.6 s, with
 		// a 0.2 s pause on each side.
-		int curr = Convert.ToInt32((float)Math.Round(ReelPosition));
+		int curr = Convert.ToInt32(Math.Round(ReelPosition));
 		int dir = 1;
 		if(i < 0)
 			dir = -1;

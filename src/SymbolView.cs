@@ -9,7 +9,7 @@ using Holoville.HOTween;
 /// fields for the reel and the host to read.
 /// </summary>
 ////////////////////////////////////////////////////////////////////////////////////////////////////
-public class SymbolView : MonoBehaviour, ISymbolView
+public class SymbolView : MonoBehaviour
 {
 	const float FadeTime = 0.25f;
 	const float FlashTime = 0.15f;

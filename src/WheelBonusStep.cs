@@ -82,11 +82,11 @@ public class WheelBonusStep : MonoBehaviour {
 				1, 0, -1);
 		});
 		mySequence.Insert(delay, HOTween.To(LeftBracket, 0.125f, new TweenParms().Prop("color", new Color(1.0f, 1.0f, 1.0f, 1.0f))));
-		mySequence.Insert(delay, HOTween.To(RightBracket, 0.125f, new TweenParms().Prop("color", new Color(1.0f, 1.0f, 1.0f, 1.0f))));;
+		mySequence.Insert(delay, HOTween.To(RightBracket, 0.125f, new TweenParms().Prop("color", new Color(1.0f, 1.0f, 1.0f, 1.0f))));
 		if (!final)
 		{
 			mySequence.Insert(delay + 0.25f, HOTween.To(LeftBracket, 0.125f, new TweenParms().Prop("color", new Color(1.0f, 1.0f, 1.0f, 0.0f))));
-			mySequence.Insert(delay + 0.25f, HOTween.To(RightBracket, 0.125f, new TweenParms().Prop("color", new Color(1.0f, 1.0f, 1.0f, 0.0f))));;
+			mySequence.Insert(delay + 0.25f, HOTween.To(RightBracket, 0.125f, new TweenParms().Prop("color", new Color(1.0f, 1.0f, 1.0f, 0.0f))));
 		}
 		mySequence.Play();
 	}

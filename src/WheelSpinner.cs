@@ -59,7 +59,7 @@ public class WheelSpinner : MonoBehaviour {
 		SpinDoinker.SetActive(false);
 		
 		// scoot the wheel over to compensate for aspect ratio
-		float ScreenAspect = (float)Screen.width / (float)Screen.height;
+		float ScreenAspect = (float)Screen.width / Screen.height;
 		float DesignAspect = 4.0f / 3.0f;
 		Vector3 pos = WheelContainer.transform.position;
 		// At 4:3 this stays -1088. At 16:9 it is -1088 * 1.778 / 1.333 ≈ -1451.
