@@ -3,7 +3,7 @@ using ChartboostSDK;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 3: TriggerAdHook mediates a placement across the ad networks.</summary>
+/// <summary>TriggerAdHook mediates a placement across the ad networks.</summary>
 public class AdPlacementTests : SceneTest
 {
 	static AdManager Ads { get { return AdManager.Instance; } }

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 4: watch-to-earn, offer wall points, more games, sales and purchases.</summary>
+/// <summary>Watch-to-earn, offer wall points, more games, sales and purchases.</summary>
 public class AdRewardTests : SceneTest
 {
 	static AdManager Ads { get { return AdManager.Instance; } }
